@@ -86,15 +86,17 @@ public class CDemoTests
         _Assert_Near( _DEF_HOME_ROT, _Rot( f_cHost ) );
     }
 
-    [Fact]
-    public void Middle_Drag_Raises_And_Lowers_Within_Limits()
+    [Theory]
+    [InlineData( "middle move:0,100", "middle move:0,-100" )]
+    [InlineData( "pageUp", "pageDown" )]
+    public void Middle_Drag_And_Page_Keys_Raise_And_Lower_Within_Limits( string ins_up, string ins_down )
     {
         CDemoHost f_cHost = _Start();
 
-        f_cHost.Run_Line( "60 middle move:0,100" );
+        f_cHost.Run_Line( "120 " + ins_up );
         Assert.Equal( 15.0f, _Pos( f_cHost ).y );
 
-        f_cHost.Run_Line( "60 middle move:0,-100" );
+        f_cHost.Run_Line( "120 " + ins_down );
         Assert.Equal( 1.0f, _Pos( f_cHost ).y );
         Assert.Equal( -20.0f, _Pos( f_cHost ).z, 0.0001f );
     }
@@ -181,18 +183,6 @@ public class CDemoTests
 
         f_cHost.Run_Line( "1000 f" );
         Assert.Equal( 15.0f, _Pos( f_cHost ).y );
-    }
-
-    [Fact]
-    public void Page_Up_And_Down_Raise_And_Lower_Within_Limits()
-    {
-        CDemoHost f_cHost = _Start();
-
-        f_cHost.Run_Line( "120 pageUp" );
-        Assert.Equal( 15.0f, _Pos( f_cHost ).y );
-
-        f_cHost.Run_Line( "120 pageDown" );
-        Assert.Equal( 1.0f, _Pos( f_cHost ).y );
     }
 
     [Fact]

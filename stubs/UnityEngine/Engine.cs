@@ -156,8 +156,7 @@ namespace UnityEngine
     public enum CursorLockMode
     {
         None = 0,
-        Locked,
-        Confined
+        Locked
     }
 
     public static class Cursor
