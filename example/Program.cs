@@ -101,8 +101,7 @@ public class CDemoHost
             return false;
         }
 
-        foreach( ButtonControl f_cButton in new InputDevice[] { _m_cKeyboard, _m_cMouse }
-                     .SelectMany( inc_device => inc_device.GetType().GetProperties().Select( inc_p => inc_p.GetValue( inc_device ) ).OfType<ButtonControl>() ) )
+        foreach( ButtonControl f_cButton in _m_cKeyboard.allControls.Concat( _m_cMouse.allControls ).OfType<ButtonControl>() )
         {
             f_cButton.Set_Pressed( f_listHeld.Contains( f_cButton ) );
         }

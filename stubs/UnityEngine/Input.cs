@@ -1,6 +1,7 @@
 // Stand-in for Unity's Input System, event system, UI image and TextMeshPro text: the members that
 // src/ calls, and the setters through which a host feeds the input.
-using System.Reflection;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem.Controls;
 
@@ -67,11 +68,13 @@ namespace UnityEngine.InputSystem
 {
     public class InputDevice
     {
+        public IEnumerable<InputControl> allControls => GetType().GetProperties().Select( inc_p => inc_p.GetValue( this ) ).OfType<InputControl>();
+
         internal void _End_Frame()
         {
-            foreach( PropertyInfo f_cProperty in GetType().GetProperties() )
+            foreach( InputControl f_cControl in allControls )
             {
-                ( f_cProperty.GetValue( this ) as InputControl )?._End_Frame();
+                f_cControl._End_Frame();
             }
         }
     }
