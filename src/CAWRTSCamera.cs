@@ -67,9 +67,11 @@ public class CAWRTSCamera : MonoBehaviour
         _m_cGo_Root.transform.LookAt( inv_at );
 
         // The initial state is taken from the camera, which follows the root as its child, so Home
-        // later returns to this pose.
+        // later returns to this pose and later rotations build on it from zero yaw and pitch.
         _m_vInit_Pos = transform.position;
         _m_vInit_Rot = transform.eulerAngles;
+        _m_fRot_Yaw     = 0.0f;
+        _m_fRot_Pitch   = 0.0f;
     }
 
     /// <summary>
@@ -510,11 +512,12 @@ public class CAWRTSCamera : MonoBehaviour
         Vector2 f_vDelta    = _v_move * f_fRotScale * _e_fSpeed_Rotation;
 
         _m_fRot_Yaw     += f_vDelta.x;
-        // Pitch is kept within ±89.9 degrees of the initial pitch so the view never flips over
+        // Pitch is kept within ±89.9 degrees of the horizon so the view never flips over
         // vertically.
         _m_fRot_Pitch   -= f_vDelta.y; 
 
-        _m_fRot_Pitch   = Mathf.Clamp(_m_fRot_Pitch, -89.9f, 89.9f );
+        float f_fInit_Pitch = _m_vInit_Rot.x > 180.0f ? _m_vInit_Rot.x - 360.0f : _m_vInit_Rot.x;
+        _m_fRot_Pitch   = Mathf.Clamp(_m_fRot_Pitch, -89.9f - f_fInit_Pitch, 89.9f - f_fInit_Pitch );
 
         _m_cGo_Root.transform.rotation       = Quaternion.Euler(_m_vInit_Rot.x + _m_fRot_Pitch, _m_vInit_Rot.y + _m_fRot_Yaw, 0.0f );
     }

@@ -71,7 +71,15 @@ public class CDemoTests
         Assert.True( _Rot( f_cHost ).y > f_vRot.y + 0.1f );
 
         f_cHost.Run_Line( "30 left move:0,100" );
-        Assert.Equal( 360.0f + 9.93f - 89.9f, _Rot( f_cHost ).x, 0.01f );
+        Assert.Equal( 360.0f - 89.9f, _Rot( f_cHost ).x, 0.01f );
+        f_cHost.Run_Line( "30 left move:0,-100" );
+        Assert.Equal( 89.9f, _Rot( f_cHost ).x, 0.01f );
+
+        // A pose placed by Set_Position is where the next rotation starts.
+        f_cHost.Run_Line( "60" );
+        f_cHost.m_cRTS_Camera.Set_Position( _DEF_HOME_POS, Vector3.zero );
+        f_cHost.Run_Line( "1 left" );
+        _Assert_Near( _DEF_HOME_ROT, _Rot( f_cHost ) );
     }
 
     [Fact]
