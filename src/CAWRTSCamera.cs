@@ -239,10 +239,9 @@ public class CAWRTSCamera : MonoBehaviour
 
         Vector3 f_vPos = _m_cGo_Root.transform.position;
         Vector3 f_vMove_Right = transform.right.normalized;
-        Vector3 f_vMove_World_Up = new Vector3( 0.0f, 1.0f, 0.0f );
         // Right crossed with world up is a horizontal forward vector, so panning never changes the
         // height even with the camera pitched.
-        Vector3 f_vMove_Up_on_RTS_Plane = Vector3.Cross( f_vMove_Right, f_vMove_World_Up );
+        Vector3 f_vMove_Up_on_RTS_Plane = Vector3.Cross( f_vMove_Right, Vector3.up );
 
         f_vPos += (_m_vKey_Move.x * f_vMove_Right) * f_fMoveSpeed * Time.deltaTime;
         f_vPos += (_m_vKey_Move.y * f_vMove_Up_on_RTS_Plane) * f_fMoveSpeed * Time.deltaTime;
@@ -365,11 +364,10 @@ public class CAWRTSCamera : MonoBehaviour
         float f_fUpDownSpeed = _DEF_KEY_MOVE_SPEED * _e_fSpeed_UpDown;
 
         Vector3 f_vPos = _m_cGo_Root.transform.position;
-        Vector3 f_vMove_Up = new Vector3( 0.0f, 1.0f, 0.0f );
 
         // Page Up and Page Down move along world Y, clamped below to the same limits that zoom and
         // the middle-button drag use.
-        f_vPos += (_m_vKey_UpDown.y * f_vMove_Up) * f_fUpDownSpeed * Time.deltaTime;
+        f_vPos += (_m_vKey_UpDown.y * Vector3.up) * f_fUpDownSpeed * Time.deltaTime;
 
         if( f_vPos.y < _e_fUpDown_Min )
         {
@@ -531,9 +529,8 @@ public class CAWRTSCamera : MonoBehaviour
         Vector3 f_vPos = _m_cGo_Root.transform.position;
 
         Vector3 f_vMove_Right = transform.right.normalized;
-        Vector3 f_vMove_World_Up = new Vector3( 0.0f, 1.0f, 0.0f );
 
-        Vector3 f_vMove_Up_on_RTS_Plane = Vector3.Cross( f_vMove_Right, f_vMove_World_Up );
+        Vector3 f_vMove_Up_on_RTS_Plane = Vector3.Cross( f_vMove_Right, Vector3.up );
 
         f_vPos += f_vDelta.x * f_vMove_Right;
         f_vPos += f_vDelta.y * f_vMove_Up_on_RTS_Plane;
@@ -548,8 +545,7 @@ public class CAWRTSCamera : MonoBehaviour
 
         Vector3 f_vPos = _m_cGo_Root.transform.position;
 
-        Vector3 f_vUp = new Vector3( 0.0f, 1.0f, 0.0f );
-        f_vPos += f_vDelta.y * f_vUp;
+        f_vPos += f_vDelta.y * Vector3.up;
 
         if( f_vPos.y < _e_fUpDown_Min )
         {

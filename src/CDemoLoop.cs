@@ -48,7 +48,7 @@ public class CDemoLoop : MonoBehaviour
         
         _m_cRTS_Camera = Camera.main.GetComponent<CAWRTSCamera>();
         Debug.Log( _m_cRTS_Camera );
-        _m_cRTS_Camera.Set_Position( new Vector3( 0.0f, 3.5f, -20.0f ), new Vector3( 0.0f, 0.0f, 0.0f ));
+        _m_cRTS_Camera.Set_Position( new Vector3( 0.0f, 3.5f, -20.0f ), Vector3.zero );
     }
 
     void Update() 
@@ -108,7 +108,7 @@ public class CDemoLoop : MonoBehaviour
         _m_fElapsedTime += Time.unscaledDeltaTime;
         if( _m_fElapsedTime >= 1.0f )
         {
-            int f_iFPS = Mathf.RoundToInt((float)_m_iFrame_Count / _m_fElapsedTime);
+            int f_iFPS = Mathf.RoundToInt(_m_iFrame_Count / _m_fElapsedTime);
             _e_cTMP_FPS.text = string.Format( "FPS: {0}", f_iFPS );
 
             _m_iFrame_Count = 0;

@@ -44,6 +44,7 @@ namespace UnityEngine
         }
 
         public static Vector3 zero => new Vector3( 0.0f, 0.0f, 0.0f );
+        public static Vector3 up => new Vector3( 0.0f, 1.0f, 0.0f );
 
         public Vector3 normalized
         {
