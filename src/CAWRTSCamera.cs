@@ -107,7 +107,7 @@ public class CAWRTSCamera : MonoBehaviour
         // root, while transform.right and transform.forward are read from the camera.
         transform.parent = _m_cGo_Root.transform;
 
-        Debug.Log( $"CAWRTSCamera started / created parent object / re-parented Main Camera" );
+        Debug.Log( "CAWRTSCamera started / created parent object / re-parented Main Camera" );
     }
 
     private void Update() 
@@ -137,7 +137,7 @@ public class CAWRTSCamera : MonoBehaviour
         bool f_bFlag_Drag = _m_bDrag_Left || _m_bDrag_Right || _m_bDrag_Middle;
         if( _m_iDrag_Mode != E_DRAG_MODE.NONE )
         {
-            Vector2 f_vMouse_Delta = Vector2.zero;
+            Vector2 f_vMouse_Delta;
             if( f_bFlag_Drag && Mouse.current != null )
             {
                 f_vMouse_Delta = Mouse.current.delta.ReadValue();
@@ -264,10 +264,9 @@ public class CAWRTSCamera : MonoBehaviour
             float f_value_y = f_vScroll_Delta.y;
             if( !Mathf.Approximately( f_value_y, 0.0f ) )
             {
-                float f_fScroll_Dir = Mathf.Sign( f_value_y);
                 // Only the sign of the scroll is used, so every notch gives the same step whatever
                 // the device reports.
-                f_fScroll_Inc = f_fScroll_Dir;
+                f_fScroll_Inc = Mathf.Sign( f_value_y );
             }
         }
 
@@ -285,8 +284,7 @@ public class CAWRTSCamera : MonoBehaviour
             if( Keyboard.current.fKey.isPressed == true ) f_vFront_Add.y -= 24.0f * Time.deltaTime;
         }
 
-        Vector2 f_vFront_Target = f_vFront_Add;
-        _m_vKey_Front = _Easing_Follow( _m_vKey_Front, f_vFront_Target, _e_fEasing_Per);
+        _m_vKey_Front = _Easing_Follow( _m_vKey_Front, f_vFront_Add, _e_fEasing_Per);
 
         if( f_vFront_Add.sqrMagnitude <= 0.0f && _m_vKey_Front.sqrMagnitude < _DEF_EASING_STOP_MAG ) 
         {
@@ -352,8 +350,7 @@ public class CAWRTSCamera : MonoBehaviour
         if( Keyboard.current.pageUpKey.isPressed    == true ) f_vUpDown_Add.y += 1.0f; 
         if( Keyboard.current.pageDownKey.isPressed  == true ) f_vUpDown_Add.y -= 1.0f; 
 
-        Vector2 f_vUpDown_Target = f_vUpDown_Add;
-        _m_vKey_UpDown = _Easing_Follow(_m_vKey_UpDown, f_vUpDown_Target, _e_fEasing_Per);
+        _m_vKey_UpDown = _Easing_Follow(_m_vKey_UpDown, f_vUpDown_Add, _e_fEasing_Per);
 
         if( f_vUpDown_Add.sqrMagnitude <= 0.0f && _m_vKey_UpDown.sqrMagnitude < _DEF_EASING_STOP_MAG ) 
         {
@@ -391,8 +388,7 @@ public class CAWRTSCamera : MonoBehaviour
 
         // Presses over UI never start a drag, but releases are still handled, so a drag can end
         // over UI.
-        bool f_bIsPointer_on_UI = _Is_Pointer_On_UI();
-        if( f_bIsPointer_on_UI )
+        if( _Is_Pointer_On_UI() )
         {
             return; 
         }
